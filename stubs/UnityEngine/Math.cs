@@ -148,7 +148,7 @@ namespace UnityEngine
         {
             float d = (radians * 180f / System.MathF.PI) % 360f;
             d = d < 0f ? d + 360f : d;
-            return d >= 360f ? 0f : d;
+            return d >= 360f ? 0f : d + 0f;
         }
 
         public override string ToString() { return eulerAngles.ToString(); }

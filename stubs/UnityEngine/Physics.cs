@@ -134,6 +134,11 @@ namespace UnityEngine
             int axis = System.Array.IndexOf(depths, depths.Min());
             Vector3 normal = (axis < 2 ? Vector3.right : axis < 4 ? Vector3.up : Vector3.forward) * (axis % 2 == 0 ? 1f : -1f);
             body.position += normal * depths[axis];
+            // What stands on a kinematic body moves with it, as friction would carry it.
+            Rigidbody carrier = other.attachedRigidbody;
+            if (axis == 2 && carrier && carrier.isKinematic) {
+                body.position += Vector3.ProjectOnPlane(carrier.velocity, Vector3.up) * Time.deltaTime;
+            }
             float into = Vector3.Dot(body.velocity, normal);
             if (into < 0f) {
                 body.velocity -= normal * into;
