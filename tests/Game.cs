@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using UnityEngine;
 using UnityEngine.InputSystem;
@@ -9,17 +10,25 @@ using Xunit;
 /// Each test starts from a freshly loaded "Main", the player settled on the ground, in a folder of
 /// its own for leaderboard.csv.
 /// </summary>
-public abstract class Game
+public abstract class Game : IDisposable
 {
+    readonly string folder = Directory.CreateTempSubdirectory().FullName;
+
     static Game() { Scenes.Register(); }
 
     protected Game()
     {
-        Directory.SetCurrentDirectory(Directory.CreateTempSubdirectory().FullName);
+        Directory.SetCurrentDirectory(folder);
         Scenes.Movement.SetValue(Vector2.zero);
         Scenes.Look.SetValue(Vector2.zero);
         Engine.Boot("Main");
         Run(30);
+    }
+
+    public void Dispose()
+    {
+        Directory.SetCurrentDirectory(Path.GetTempPath());
+        Directory.Delete(folder, true);
     }
 
     protected static GameObject Player => GameObject.Find("Player");
