@@ -44,9 +44,9 @@ public static class Program
                         break;
                     case "show": Console.WriteLine(Show(GameObject.Find(words[1]))); break;
                     case "name": GameObject.Find("NameInput").GetComponent<InputField>().text = line.Trim().Substring(4).Trim(); break;
-                    case "save": Click("SaveButton").GetComponent<LoadScores>().AppendScore(); break;
-                    case "play": Click("LevelManager").GetComponent<LevelManager>().Play(); break;
-                    case "exit": Click("LevelManager").GetComponent<LevelManager>().Exit(); break;
+                    case "save": Click("SaveButton", "Leaderboard").GetComponent<LoadScores>().AppendScore(); break;
+                    case "play": Click("LevelManager", "LevelManager").GetComponent<LevelManager>().Play(); break;
+                    case "exit": Click("LevelManager", "LevelManager").GetComponent<LevelManager>().Exit(); break;
                     default: throw new FormatException();
                 }
             } catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is NullReferenceException) {
@@ -55,10 +55,10 @@ public static class Program
         }
     }
 
-    /// <summary>The object whose handler a button calls, while the button is on screen.</summary>
-    static GameObject Click(string button)
+    /// <summary>The object whose handler the button calls, while the button is on screen.</summary>
+    static GameObject Click(string button, string handler)
     {
-        return GameObject.Find(button) ? GameObject.Find(button == "SaveButton" ? "Leaderboard" : button) : null;
+        return GameObject.Find(button) ? GameObject.Find(handler) : null;
     }
 
     static string Status()

@@ -24,8 +24,7 @@ namespace UnityEngine
         /// <summary>Starts afresh: every object, kept ones too, is removed, then the scene is built.</summary>
         public static void Boot(string scene)
         {
-            objects.ForEach(o => o.destroyed = true);
-            objects.Clear();
+            objects.ToList().ForEach(Remove);
             destroyQueue.Clear();
             coroutines.Clear();
             Physics.overlaps.Clear();
@@ -38,7 +37,7 @@ namespace UnityEngine
 
         public static void Frame()
         {
-            foreach (MonoBehaviour behaviour in Behaviours().Where(b => !b.started).ToList()) {
+            foreach (MonoBehaviour behaviour in Components<MonoBehaviour>().Where(b => !b.started)) {
                 behaviour.started = true;
                 GameObject.Call(behaviour, "Start");
             }
@@ -60,9 +59,10 @@ namespace UnityEngine
             }
         }
 
-        static IEnumerable<MonoBehaviour> Behaviours()
+        /// <summary>The components of type T on active objects.</summary>
+        internal static List<T> Components<T>()
         {
-            return objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<MonoBehaviour>());
+            return objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<T>()).ToList();
         }
 
         static void Send(string message)

@@ -86,7 +86,7 @@ namespace UnityEngine
 
         public static GameObject Find(string name)
         {
-            return Engine.objects.FirstOrDefault(o => !o.destroyed && o.name == name && o.activeInHierarchy);
+            return Engine.objects.FirstOrDefault(o => o.name == name && o.activeInHierarchy);
         }
 
         Component Attach(Component component)
@@ -205,7 +205,7 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public static Camera main => Engine.objects.FirstOrDefault(o => !o.destroyed && o.tag == "MainCamera" && o.activeInHierarchy)?.GetComponent<Camera>();
+        public static Camera main => Engine.objects.FirstOrDefault(o => o.tag == "MainCamera" && o.activeInHierarchy)?.GetComponent<Camera>();
     }
 
     public class Material : Object

@@ -105,17 +105,12 @@ namespace UnityEngine
         public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
         internal static readonly HashSet<(Collider, Collider)> overlaps = new HashSet<(Collider, Collider)>();
 
-        static List<Collider> Colliders()
-        {
-            return Engine.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<Collider>()).ToList();
-        }
-
         /// <summary>Moves the bodies, pushes dynamic ones out of solid colliders, then sends trigger messages.</summary>
         internal static void Step()
         {
-            List<Rigidbody> bodies = Engine.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<Rigidbody>()).ToList();
+            List<Rigidbody> bodies = Engine.Components<Rigidbody>();
             bodies.ForEach(b => b.Step());
-            List<Collider> colliders = Colliders();
+            List<Collider> colliders = Engine.Components<Collider>();
             foreach (Rigidbody body in bodies.Where(b => !b.isKinematic)) {
                 foreach (Collider own in colliders.Where(c => !c.isTrigger && c.attachedRigidbody == body)) {
                     foreach (Collider other in colliders.Where(c => !c.isTrigger && c.attachedRigidbody != body && own.Overlaps(c))) {
@@ -181,7 +176,7 @@ namespace UnityEngine
         {
             hitInfo = new RaycastHit { distance = float.MaxValue };
             Vector3 step = direction.normalized;
-            foreach (Collider collider in Colliders().Where(c => !c.isTrigger && c.Distance(origin) > radius - 1e-3f)) {
+            foreach (Collider collider in Engine.Components<Collider>().Where(c => !c.isTrigger && c.Distance(origin) > radius - 1e-3f)) {
                 // Each step moves the sphere by its distance to the box, so it cannot pass through it.
                 float travelled = 0f;
                 for (int i = 0; i < 100 && travelled <= maxDistance; i++) {
