@@ -165,6 +165,13 @@ public class MovmentController : MonoBehaviour
         Cursor.lockState = CursorLockMode.Locked;
     }
 
+    void OnDestroy()
+    {
+        Jump.action.started -= JumpHandler;
+        GrabSlide.action.started -= GrabSlideHandler;
+        GrabSlide.action.canceled -= GrabSlideHandler;
+    }
+
     /// <summary>
     /// Casts a short sphere toward one side, and records the wall's normal, its data and its
     /// velocity when it hits.

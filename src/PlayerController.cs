@@ -27,6 +27,11 @@ public class PlayerController : MonoBehaviour
         RespawnRefernce.action.started += StartRespawn;
     }
 
+    void OnDestroy()
+    {
+        RespawnRefernce.action.started -= StartRespawn;
+    }
+
     // Update is called once per frame
     void FixedUpdate()
     {

@@ -17,6 +17,8 @@ public class ScreenTests : Game
         Assert.True(Engine.quit);
         Of<LevelManager>("LevelManager").Play();
         Run(1);
+        Press(Scenes.Jump);
+        Press(Scenes.Respawn);
         Assert.Equal("Main", Engine.activeScene);
         Assert.False(timer);
         Assert.True(GameObject.Find("Timer"));

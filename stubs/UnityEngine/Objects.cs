@@ -135,7 +135,8 @@ namespace UnityEngine
     public class Component : Object
     {
         public GameObject gameObject;
-        public Transform transform => gameObject.transform;
+        /// <summary>As in Unity, a destroyed component can no longer be used.</summary>
+        public Transform transform => destroyed ? throw new InvalidOperationException(name + " has been destroyed") : gameObject.transform;
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
         internal Component Copy() { return (Component)MemberwiseClone(); }
     }
@@ -148,10 +149,10 @@ namespace UnityEngine
     {
         internal bool started;
 
-        /// <summary>Runs the routine to its first yield now, and on from there once a frame.</summary>
+        /// <summary>Runs the routine to its first yield now, and on from there once a frame; a destroyed behaviour throws.</summary>
         public void StartCoroutine(IEnumerator routine)
         {
-            if (routine.MoveNext()) {
+            if (transform && routine.MoveNext()) {
                 Engine.coroutines.Add((this, routine));
             }
         }
