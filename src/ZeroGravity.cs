@@ -10,14 +10,20 @@ public class ZeroGravity : MonoBehaviour
 
     void OnTriggerEnter(Collider other)
     {
-        // Gravity is never turned back on, and bodies are never removed from the list.
         other.attachedRigidbody.useGravity = false;
         rigidbodies.Add(other.attachedRigidbody);
+    }
+
+    void OnTriggerExit(Collider other)
+    {
+        other.attachedRigidbody.useGravity = true;
+        rigidbodies.Remove(other.attachedRigidbody);
     }
 
     // Update is called once per frame
     void FixedUpdate()
     {
+        rigidbodies.RemoveAll(rb => rb == null);
         foreach (Rigidbody rb in rigidbodies) {
             Vector3 vec = transform.position-rb.position;
             // Keeps velocity along the forward axis and sets the sideways velocity to the offset

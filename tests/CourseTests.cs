@@ -41,6 +41,10 @@ public class CourseTests : Game
         Run(150);
         Assert.False(crate.useGravity);
         Assert.True((crate.position - new Vector3(0f, 3f, 81f)).magnitude < 0.2f);
+        Object.Destroy(Crate(new Vector3(0f, 3f, 80f)).gameObject);
+        crate.position = new Vector3(0f, 3f, 90f);
+        Run(2);
+        Assert.True(crate.useGravity);
     }
 
     [Fact]
