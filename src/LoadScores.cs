@@ -65,8 +65,8 @@ public class LoadScores : MonoBehaviour
     public void SaveScore() {    
         string result = "";
         foreach (Score record in scores) {
-            // A comma inside a name would add an extra field, and ReloadScores would then read the
-            // wrong columns.
+            // A comma inside a name adds fields, so ReloadScores reads the two time columns from
+            // the end of the line.
             result = result+record.Name+","+record.StringTime+","+record.Time.ToString(System.Globalization.CultureInfo.InvariantCulture)+"\n";
         }
         if(!File.Exists(filename)) {
@@ -114,7 +114,7 @@ public class LoadScores : MonoBehaviour
             using (var reader = new StreamReader(filename)) {
                 while (!reader.EndOfStream) {
                     var line = reader.ReadLine().Split(',');
-                    scores.Add(new Score{Name=line[0], StringTime=line[1], Time=float.Parse(line[2], System.Globalization.NumberFormatInfo.InvariantInfo)});
+                    scores.Add(new Score{Name=string.Join(",", line, 0, line.Length-2), StringTime=line[line.Length-2], Time=float.Parse(line[line.Length-1], System.Globalization.NumberFormatInfo.InvariantInfo)});
                 }
             }
             scores.Sort();

@@ -51,12 +51,15 @@ public class ScreenTests : Game
         SceneManager.LoadScene("End");
         Run(2);
         Assert.Equal(new[] { "1 Al", "2 Bo |" }, Rows());
-        Of<InputField>("NameInput").text = "Cy";
+        Of<InputField>("NameInput").text = "Cy, Jr";
         Of<LoadScores>("Leaderboard").AppendScore();
         Run(1);
-        Assert.Equal(new[] { "1 Cy", "2 Al |", "3 Bo" }, Rows());
+        Assert.Equal(new[] { "1 Cy, Jr", "2 Al |", "3 Bo" }, Rows());
         Assert.Equal(new[] { "Cy", "Al", "Bo" }, File.ReadAllLines("leaderboard.csv").Select(l => l.Split(',')[0]));
         Assert.False(GameObject.Find("NameInput") || GameObject.Find("SaveButton"));
+        SceneManager.LoadScene("End");
+        Run(2);
+        Assert.Equal(new[] { "1 Cy, Jr", "2 Al |", "3 Bo" }, Rows());
     }
 
     [Fact]
