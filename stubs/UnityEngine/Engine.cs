@@ -83,7 +83,7 @@ namespace UnityEngine
             foreach (Transform child in gameObject.transform) {
                 Remove(child.gameObject);
             }
-            gameObject.components.OfType<MonoBehaviour>().ToList().ForEach(b => GameObject.Call(b, "OnDestroy"));
+            gameObject.Send("OnDestroy");
             gameObject.transform.SetParent(null);
             gameObject.destroyed = true;
             gameObject.components.ForEach(c => c.destroyed = true);
