@@ -87,8 +87,8 @@ public class LoadScores : MonoBehaviour
         // Instantiate all new entries
         int count = 0;
         foreach (Score score in scores) {
-            GameObject obj = (GameObject)Instantiate(ScoreEntryPrefab, transform);
-            RectTransform rt = (RectTransform)obj.transform.GetComponent<RectTransform>();
+            GameObject obj = Instantiate(ScoreEntryPrefab, transform);
+            RectTransform rt = obj.transform.GetComponent<RectTransform>();
 
             rt.localPosition -= Vector3.up*count*30f;
             // The border shows on every other row, starting with the second.
