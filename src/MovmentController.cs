@@ -116,14 +116,14 @@ public class MovmentController : MonoBehaviour
             if ((WallRunning && currentWall.CanRun) || (pittyTimer>0f && !Grounded)) {
                 // Direction along the wall, pointed to match the way the player is facing, and
                 // used only while moving forward or back.
-                Vector3 m_sourceVector = Vector3.Cross(transform.up, wallNormal);
-                m_sourceVector = input.y==0 ? Vector3.zero : Mathf.Sign(Vector3.Dot(transform.forward, m_sourceVector))*m_sourceVector;
+                Vector3 alongWall = Vector3.Cross(transform.up, wallNormal);
+                alongWall = input.y==0 ? Vector3.zero : Mathf.Sign(Vector3.Dot(transform.forward, alongWall))*alongWall;
 
 
                 // Adds the part of a moving wall's velocity that points away from the wall, so the
                 // jump keeps the platform's push.
                 playerRB.AddForce(wallNormal * Mathf.Max(0f, Vector3.Dot(wallNormal, EnviromentVelocity)), ForceMode.Impulse);
-                Vector3 jumpImpulse = wallNormal * MovmentConfig.WallJumpPower.x + transform.up * MovmentConfig.WallJumpPower.y + m_sourceVector * MovmentConfig.WallJumpPower.z;
+                Vector3 jumpImpulse = wallNormal * MovmentConfig.WallJumpPower.x + transform.up * MovmentConfig.WallJumpPower.y + alongWall * MovmentConfig.WallJumpPower.z;
 
                 // Cancels downward speed first, so the jump height does not depend on how fast the
                 // player is falling.
