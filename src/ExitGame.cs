@@ -1,8 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// Contains only empty Start and Update methods.
-/// </summary>
 public class ExitGame : MonoBehaviour
 {
     // Start is called before the first frame update

@@ -1,8 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// Contains no members.
-/// </summary>
 public class TextManager : MonoBehaviour
 {
 
